@@ -47,7 +47,7 @@ public class Launcher : MonoBehaviour
 
     public void AfterStart()
     {
-        StartCoroutine(ControlVerrsion());
+        StartCoroutine(ControlVersion());
     }
 
 
@@ -72,7 +72,7 @@ public class Launcher : MonoBehaviour
 
     }
 
-    IEnumerator ControlVerrsion()
+    IEnumerator ControlVersion()
     {
 
         yield return new WaitForSeconds(0.1f);
