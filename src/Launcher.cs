@@ -132,12 +132,12 @@ public class Launcher : MonoBehaviour
     //CONTROLLA LA VERSIONE
     IEnumerator CheckVersion()
     {
-        UnityWebRequest versionRequest = UnityWebRequest.Get(Version_Url);
+        using UnityWebRequest versionRequest = UnityWebRequest.Get(Version_Url);
         yield return versionRequest.SendWebRequest();
         Latest_Version = versionRequest.downloadHandler.text.Trim();
 
         //Se la versione è diversa fai partire l'installazione
-        if (Latest_Version != _player.Version_Launcher)
+        if (versionRequest.result == UnityWebRequest.Result.Success && Latest_Version != _player.Version_Launcher)
         {
 
             New_Version.SetActive(true);
@@ -168,11 +168,16 @@ public class Launcher : MonoBehaviour
     IEnumerator DownloadAndUpdate()
     {
         Directory.CreateDirectory(Temp_Path);
-        UnityWebRequest downloadRequest = UnityWebRequest.Get(Download_Url);
+        using UnityWebRequest downloadRequest = UnityWebRequest.Get(Download_Url);
         string zipFilePath = Path.Combine(Temp_Path, "RizzMaker-Test.zip");
         downloadRequest.downloadHandler = new DownloadHandlerFile(zipFilePath);
 
         yield return downloadRequest.SendWebRequest();
+        if (downloadRequest.result != UnityWebRequest.Result.Success)
+        {
+            Loading.gameObject.SetActive(false);
+            yield break;
+        }
 
         ZipFile.ExtractToDirectory(Temp_Path + "/RizzMaker-Test.zip", Temp_Path);
 

@@ -16,7 +16,7 @@ public class LauncherTests
         Environment.CurrentDirectory = Work;
         var output = new StringWriter();
         Console.SetOut(output);
-        Program.Run(args.Append("Version_Url=" + new Uri(root + "/version.txt")).Append("Temp_Path=" + Temp).ToArray(), new StringReader(input));
+        Program.Run(new[] { "Version_Url=" + new Uri(root + "/version.txt"), "Temp_Path=" + Temp }.Concat(args).ToArray(), new StringReader(input));
         return output.ToString();
     }
 
@@ -34,6 +34,13 @@ public class LauncherTests
         Assert.Contains("Kb: Current Version | Launcher_Version: 0.0.1 | New_Version: False | Button_Games: True", screen);
         Assert.Equal("0.0.1", SaveSystem.LoadPlayer().Version_Launcher);
         Assert.False(Directory.Exists(Temp));
+    }
+
+    [Fact]
+    public void FailedRequestsNeitherPromptAnUpdateNorLeaveTheSpinner()
+    {
+        Assert.Contains("New_Version: False | Button_Games: True", Run("", "", "Version_Url=" + root));
+        Assert.DoesNotContain("Loading: True", Run("0.0.2", "StartDownload", "Download_Url=" + root));
     }
 
     [Fact]

@@ -21,7 +21,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        public Quaternion rotation = new Quaternion(0, 0, 0, 1);
+        public Quaternion rotation;
     }
 
     public class GameObject
@@ -93,29 +93,13 @@ namespace UnityEngine
 
     public class AsyncOperation { }
 
+    // Turns about z alone, in degrees: the launcher turns nothing else.
     public struct Quaternion
     {
-        public float x, y, z, w;
-
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        // Degrees, turned about z, then x, then y.
-        public static Quaternion Euler(float x, float y, float z) =>
-            Turn(y, 0, 1, 0) * Turn(x, 1, 0, 0) * Turn(z, 0, 0, 1);
-
-        static Quaternion Turn(float degrees, float ax, float ay, float az)
-        {
-            float half = degrees * MathF.PI / 360, sin = MathF.Sin(half);
-            return new Quaternion(ax * sin, ay * sin, az * sin, MathF.Cos(half));
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-        public override string ToString() => FormattableString.Invariant($"({x:F5}, {y:F5}, {z:F5}, {w:F5})");
+        float z;
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion { z = z };
+        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion { z = (a.z + b.z) % 360 };
+        public override string ToString() => FormattableString.Invariant($"({z} degrees about z)");
     }
 
     public static class Screen
@@ -177,24 +161,29 @@ namespace UnityEngine.Networking
         internal override void Receive(byte[] data) => File.WriteAllBytes(path, data);
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
+        public enum Result { InProgress, Success, ConnectionError }
+        public Result result { get; private set; }
         static readonly HttpClient client = new HttpClient();
         string url;
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
-        // The request is done before this returns; a failed one receives nothing.
+        // The request is done before this returns; a failed one receives nothing and is a ConnectionError.
         public AsyncOperation SendWebRequest()
         {
             try
             {
                 var uri = new Uri(url);
                 downloadHandler.Receive(uri.IsFile ? File.ReadAllBytes(uri.LocalPath) : client.GetByteArrayAsync(uri).Result);
+                result = Result.Success;
             }
-            catch (Exception) { }
+            catch (Exception) { result = Result.ConnectionError; }
             return new AsyncOperation();
         }
+
+        public void Dispose() { }
     }
 }
